@@ -509,8 +509,8 @@ public void TextAnzeigen()
                 else
                 {
                     // Filter words are split at '|' and matched without regard to case. A line is
-                    // added once for each word it contains, and anzahlFilter counts each of these
-                    // additions. An empty word, for example from "a||b" or a trailing '|', is
+                    // added once when it contains any of the words, and anzahlFilter counts the
+                    // lines added. An empty word, for example from "a||b" or a trailing '|', is
                     // contained in every line.
                     foreach (String filterstring in filterwoerter)
                     {
@@ -518,6 +518,7 @@ public void TextAnzeigen()
                         {
                             ListBoxLog.Items.Add(lognummer + " " + textline);
                             anzahlFilter++;
+                            break;
                         }
                     }
                 }
