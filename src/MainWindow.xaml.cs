@@ -591,10 +591,10 @@ public void TextAnzeigen()
 
     if (gl_gehezu == true)
     {
-        ListBoxLog.ScrollIntoView(ListBoxLog.Items[gl_gehezu_zeilennummer]);
-        // gl_gehezu_zeilennummer is two below the target line number (see the context menu
-        // handler), so index +1 is the target line itself.
-        ListBoxLog.SelectedItems.Add(ListBoxLog.Items.GetItemAt(gl_gehezu_zeilennummer + 1));
+        // gl_gehezu_zeilennummer is the index of the target line. Scrolling to the line above it,
+        // where there is one, leaves one line of context above the target.
+        ListBoxLog.ScrollIntoView(ListBoxLog.Items[Math.Max(gl_gehezu_zeilennummer - 1, 0)]);
+        ListBoxLog.SelectedItems.Add(ListBoxLog.Items.GetItemAt(gl_gehezu_zeilennummer));
         gl_gehezu = false;
         gl_gehezu_zeilennummer = 0;
     }
@@ -1253,13 +1253,7 @@ private void ListBoxLogContextMenuItem_Click(object sender, RoutedEventArgs e)
         letzte_zeile_füllen("");
         if (Zeilennummer > 0)
         {
-            // Two is subtracted from the line number N so that TextAnzeigen scrolls to index N-2,
-            // which is line N-1. It then selects index N-1, which is line N itself. This leaves
-            // one line of context above the target. It holds for N of 2 or more.
-            Zeilennummer = Zeilennummer - 1;
-        }
-        if (Zeilennummer > 0)
-        {
+            // Line N is index N-1. TextAnzeigen selects it and scrolls to the line above it.
             Zeilennummer = Zeilennummer - 1;
         }
         gl_gehezu_zeilennummer = Zeilennummer;
