@@ -643,7 +643,7 @@ private void check_for_started_flag()
         dateiname_ermitteln();
         args1_original = datei;
         AddFileNameToComboBoxDateien(datei);
-        ComboBoxDateien.Text = datei;
+        ComboBoxDateien.SelectedItem = datei;
         SelectionChanged_Routine();
         RefreshIntervalCounter = RefreshInterval;
         fileCreatedTime_alt = "...";
@@ -1064,7 +1064,7 @@ private void OpenFile()
         {
             AddFileNameToComboBoxDateien(dlg_filename);
             SelectionChanged_Routine();
-            ComboBoxDateien.Text = dlg_filename;
+            ComboBoxDateien.SelectedItem = dlg_filename;
             fileCreatedTime_alt = "...";
         }
     }
@@ -2081,7 +2081,7 @@ private void OpenLargeFile()
                 gl_ReadOnlyPartEnd = int.Parse(OpenLargeFileDlg.TextBoxTo.Text);
                 AddFileNameToComboBoxDateien(datei);
                 SelectionChanged_Routine();
-                ComboBoxDateien.Text = datei;
+                ComboBoxDateien.SelectedItem = OpenLargeFileDlg.TextBoxFile.Text;
                 // This is set after SelectionChanged_Routine, which schedules the reload on the
                 // next tick, so that reload reads only the chosen range.
                 gl_ReadOnlyPartOfFile = true;
