@@ -134,6 +134,9 @@ public MainWindow()
         ComboBoxDateien.Text = datei;
         SetContextMenues();
     }
+    // The new entry is already selected, so setting Text raises no SelectionChanged. The routine
+    // runs here so that args[1] names the file shown and the history is written at the start.
+    SelectionChanged_Routine();
     ComboBoxOptionenItem1.Content = "Optionen";
     ComboBoxOptionenItem2.Content = "Schrift kleiner";
     ComboBoxOptionenItem3.Content = "Schrift größer";
@@ -761,7 +764,7 @@ private void AddFileNameToComboBoxDateien(String name)
             }
         }
         ComboBoxDateien.Items.Add(name);
-        ComboBoxDateien.SelectedIndex = anzahl - 1;
+        ComboBoxDateien.SelectedIndex = ComboBoxDateien.Items.Count - 1;
         DoNoRunSelectionChangedRoutine = false;
     }
     Application.Current.MainWindow.Title = "DisplayTool " + name;
