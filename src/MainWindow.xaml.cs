@@ -1693,6 +1693,11 @@ private void ListBoxLog_MouseDoubleClick(object sender, MouseButtonEventArgs e)
 
 private void ShowLine()
 {
+    // A double click on an empty part of the list, with no line selected, shows nothing.
+    if (ListBoxLog.SelectedItems.Count == 0)
+    {
+        return;
+    }
     ShowDlgBox ShowDlg = new ShowDlgBox();
     // Only the first selected line is shown. Its text loses the number prefix, and its number is
     // trimmed of padding.
