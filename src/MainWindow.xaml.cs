@@ -1792,7 +1792,7 @@ private void ListBoxLog_PreviewMouseLeftButtonDown(object sender, MouseButtonEve
         var p = e.GetPosition(ListBoxLog);
         int height1 = (int)(this.Height);
         String zaehler = p.Y.ToString();
-        int zaehler1 = int.Parse(zaehler);
+        int zaehler1 = (int)double.Parse(zaehler);
         int zaehler2 = height1 - zaehler1;
         // A click within 161 px of the bottom of the window hides the shading.
         if (zaehler2 < 161) // ohne Puffer = 131
@@ -2082,11 +2082,12 @@ private void OpenLargeFile()
         {
             try
             {
-                datei = OpenLargeFileDlg.TextBoxFile.Text;
-                // int.Parse throws on non-numeric input. The catch then skips everything after it,
-                // so partial mode is not switched on and the combo box is not updated.
+                // int.Parse throws on non-numeric input. The catch then shows the message and
+                // skips everything after it, so the file shown, partial mode and the combo box
+                // stay as they were.
                 gl_ReadOnlyPartBegin = int.Parse(OpenLargeFileDlg.TextBoxFrom.Text);
                 gl_ReadOnlyPartEnd = int.Parse(OpenLargeFileDlg.TextBoxTo.Text);
+                datei = OpenLargeFileDlg.TextBoxFile.Text;
                 AddFileNameToComboBoxDateien(datei);
                 SelectionChanged_Routine();
                 ComboBoxDateien.SelectedItem = OpenLargeFileDlg.TextBoxFile.Text;
@@ -2097,6 +2098,7 @@ private void OpenLargeFile()
             }
             catch (Exception ex)
             {
+                System.Windows.MessageBox.Show(ex.Message);
             }
         }
     }
