@@ -1904,10 +1904,11 @@ private void AddClipboardToFile()
     int totallines = ListBoxLog.Items.Count;
     try
     {
+        // The current file is opened first, so that a missing one leaves no output stream open.
+        FileStream filestream = new FileStream(datei, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
         FileStream filestream1 = new FileStream(DisplayToolTempPath + "\\Clipboard" + tim + ".txt", FileMode.Create);
         StreamWriter streamwriter1 = new StreamWriter(filestream1, System.Text.Encoding.Default);
         string text = System.Windows.Clipboard.GetData(System.Windows.DataFormats.Text) as string;
-        FileStream filestream = new FileStream(datei, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
         System.Text.Encoding encoder1 = System.Text.Encoding.GetEncoding(encoder1_wert); // Single Byte CP 850 & 1252
         StreamReader streamreader = new StreamReader(filestream, encoder1);
         text2 = streamreader.ReadToEnd();
@@ -2134,10 +2135,12 @@ private void ConcatenateFilesNow()
                         int anz_zeilen1 = ListBoxLog.Items.Count;
                         try
                         {
+                            // The source is opened first, so that a file that cannot be opened
+                            // leaves no target stream open for the next append.
+                            FileStream filestream1 = new FileStream(dlg_filename1, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
                             // FileMode.Append adds each file in turn to the same target.
                             FileStream filestream = new FileStream(DisplayToolTempPath + "\\Neu" + timz + ".txt", FileMode.Append);
                             StreamWriter streamwriter = new StreamWriter(filestream, System.Text.Encoding.Default);
-                            FileStream filestream1 = new FileStream(dlg_filename1, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
                             System.Text.Encoding encoder1 = System.Text.Encoding.GetEncoding(encoder1_wert); // Single Byte
                             StreamReader streamreader = new StreamReader(filestream1, encoder1);
                             dlg_field_letzteZeile = streamreader.ReadToEnd();
@@ -2281,9 +2284,10 @@ private void NewWithTrunkedLines()
     {
         if (TrunkDlg.DialogResult.Value == true)
         {
+            FileStream filestream1 = null;
             try
             {
-                FileStream filestream1 = new FileStream(pthx, FileMode.Create);
+                filestream1 = new FileStream(pthx, FileMode.Create);
                 StreamWriter streamwriter1 = new StreamWriter(filestream1, System.Text.Encoding.Default);
                 if (TrunkDlg.RadioButtonShortenFromTo.IsChecked == true)
                 {
@@ -2482,6 +2486,11 @@ private void NewWithTrunkedLines()
             }
             catch (Exception ex)
             {
+                // A wrong number throws after the file was opened, so it is closed here.
+                if (filestream1 != null)
+                {
+                    filestream1.Close();
+                }
                 System.Windows.MessageBox.Show(ex.Message);
             }
             string strPath = System.Environment.GetCommandLineArgs()[0];
@@ -2576,9 +2585,10 @@ private void NewWithLessLines()
     {
         if (ReduceLinesDlg.DialogResult.Value == true)
         {
+            FileStream filestream1 = null;
             try
             {
-                FileStream filestream1 = new FileStream(pthx, FileMode.Create);
+                filestream1 = new FileStream(pthx, FileMode.Create);
                 StreamWriter streamwriter1 = new StreamWriter(filestream1, System.Text.Encoding.Default);
 
                 // Nur Zeilen
@@ -2680,8 +2690,8 @@ private void NewWithLessLines()
                 if (ReduceLinesDlg.RadioButtonLast.IsChecked == true)
                 {
                     int letzte_x = 0;
-                    // A non-numeric entry throws here. The catch below reports it, and the file
-                    // keeps whatever was written before.
+                    // A non-numeric entry throws here. The catch below reports it and closes the
+                    // file, which stays empty.
                     letzte_x = int.Parse(ReduceLinesDlg.TextBoxLast.Text);
                     int erste_x = letzte_x;
                     if (ReduceLinesDlg.ComboBoxLast1.Text == "ersten")
@@ -2844,6 +2854,11 @@ private void NewWithLessLines()
             }
             catch (Exception ex)
             {
+                // A wrong number throws after the file was opened, so it is closed here.
+                if (filestream1 != null)
+                {
+                    filestream1.Close();
+                }
                 System.Windows.MessageBox.Show(ex.Message);
             }
             string strPath = System.Environment.GetCommandLineArgs()[0];

@@ -19,11 +19,12 @@ namespace Display
 
 
             // Polls every 200 ms so the counts follow selection changes that raise no key or mouse
-            // event.
+            // event. The timer stops when the dialog is closed.
             System.Windows.Threading.DispatcherTimer dispatcherTimer = new System.Windows.Threading.DispatcherTimer();
             dispatcherTimer.Tick += new EventHandler(dispatcherTimer_Tick);
             dispatcherTimer.Interval = new TimeSpan(0, 0, 0, 0, 200);
             dispatcherTimer.Start();
+            Closed += (sender, e) => dispatcherTimer.Stop();
         }
 
         // Cancel button click event Handler

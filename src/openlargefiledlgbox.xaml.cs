@@ -29,11 +29,12 @@ namespace Display
             LabelWord.Content = "";
             LabelPleaseWait.Visibility = Visibility.Hidden;
 
-            // Checks the flag every 200 ms on the UI thread.
+            // Checks the flag every 200 ms on the UI thread, until the dialog is closed.
             DispatcherTimer liTimer = new DispatcherTimer();
             liTimer.Tick += new EventHandler(Timer_Tick);
             liTimer.Interval = new TimeSpan(0, 0, 0, 0, 200);
             liTimer.Start();
+            Closed += (sender, e) => liTimer.Stop();
         }
         private void ButtonOK_Click(object sender, RoutedEventArgs e)
         {
@@ -59,11 +60,12 @@ namespace Display
             string ls_tmp = "";
             string ls_last_line = "";
             string ls_first_line = "";
+            FileStream fs = null;
 
             try
             {
                 // ReadWrite sharing allows counting a file another process has open for writing.
-                FileStream fs = new FileStream(@ls_filename, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
+                fs = new FileStream(@ls_filename, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
                 Encoding encoding = Encoding.GetEncoding(850);
                 StreamReader sr = new StreamReader(fs, encoding);
             
@@ -86,11 +88,15 @@ namespace Display
             }
                 sr.Close();
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-
+                if (fs != null)
+                {
+                    fs.Close();
+                }
+                System.Windows.MessageBox.Show(ex.Message);
             }
-            // Read errors are swallowed; lines counted before a failure are still shown.
+            // Read errors are reported; lines counted before a failure are still shown.
             LabelPleaseWait.Visibility = System.Windows.Visibility.Hidden;
             TextBoxLines.Visibility = System.Windows.Visibility.Visible;
             TextBoxLines.Text = li_lines.ToString();
@@ -115,10 +121,12 @@ namespace Display
         }
         private void Timer_Tick(object sender, EventArgs e)
         {
+            // The flag is cleared first, so that a message shown by the count does not start it again
+            // on the next tick.
             if (gl_startcount)
             {
-                OnlyCountLines();
                 gl_startcount = false;
+                OnlyCountLines();
             }
             CommandManager.InvalidateRequerySuggested();
         }
