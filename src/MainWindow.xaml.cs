@@ -602,7 +602,7 @@ public void TextAnzeigen()
         gl_gehezu_zeilennummer = 0;
     }
     MenuItemSaveAs.IsEnabled = true;
-    MenuItemAppendClipboard.IsEnabled = true;
+    MenuItemNewFile.IsEnabled = true;
 }
 
 /// <summary>
@@ -625,13 +625,13 @@ private void check_for_started_flag()
         catch (Exception ex)
         {
         }
-        string Title = "";
+        string titel = "";
         try
         {
             System.IO.StreamReader mystreamreaderTitle = new System.IO.StreamReader(temppath + "\\DisplayToolTitle.tmp", System.Text.Encoding.Default);
             while (mystreamreaderTitle.Peek() != -1)
             {
-                Title = mystreamreaderTitle.ReadLine();
+                titel = mystreamreaderTitle.ReadLine();
             }
             mystreamreaderTitle.Close();
             System.IO.File.Delete(temppath + "\\DisplayToolTitle.tmp");
@@ -639,7 +639,7 @@ private void check_for_started_flag()
         catch (Exception ex)
         {
         }
-        args[3] = Title; // setze Titeltext
+        args[3] = titel; // setze Titeltext
         // This is reset so that dateiname_ermitteln reads the new path from DisplayToolPath.tmp
         // instead of args[1].
         multiple_start = false;
@@ -821,7 +821,7 @@ private void SetContextMenues()
     if (datei == "<keine Datei ausgewählt>")
     {
         MenuItemSaveAs.IsEnabled = false;
-        MenuItemAppendClipboard.IsEnabled = false;
+        MenuItemNewFile.IsEnabled = false;
         MenuItemOpenWithEditor.IsEnabled = false;
         MenuItemShowFileInExplorer.IsEnabled = false;
         ListBoxLogContextMenuItem1.IsEnabled = false;
@@ -1460,10 +1460,10 @@ private void ComboBoxOptionen_SelectionChanged(object sender, SelectionChangedEv
     // This event also fires when line 1414 sets the selection back to "Optionen" in code. It also
     // fires during setup. Acting only when keyboard focus is on a ComboBoxItem limits the handling
     // to a real user pick, and stops the reset from being processed as a choice.
-    var desiredElement = System.Windows.Input.Keyboard.FocusedElement;
-    if (desiredElement != null)
+    var focusedElement = System.Windows.Input.Keyboard.FocusedElement;
+    if (focusedElement != null)
     {
-        if (desiredElement.GetType().ToString() != "System.Windows.Controls.ComboBoxItem")
+        if (focusedElement.GetType().ToString() != "System.Windows.Controls.ComboBoxItem")
         {
             return;
         }
@@ -1671,20 +1671,20 @@ private void ListBoxLog_MouseDoubleClick(object sender, MouseButtonEventArgs e)
 {
     // Double-clicks on the scrollbar parts, on the scroll area or on a column header do not open
     // the line dialog.
-    String log1 = e.MouseDevice.DirectlyOver.GetType().ToString();
-    if (log1 == "System.Windows.Controls.Primitives.Thumb")
+    String elementType = e.MouseDevice.DirectlyOver.GetType().ToString();
+    if (elementType == "System.Windows.Controls.Primitives.Thumb")
     {
         return;
     }
-    if (log1 == "System.Windows.Controls.Primitives.RepeatButton")
+    if (elementType == "System.Windows.Controls.Primitives.RepeatButton")
     {
         return;
     }
-    if (log1 == "System.Windows.Controls.GridViewColumnHeader")
+    if (elementType == "System.Windows.Controls.GridViewColumnHeader")
     {
         return;
     }
-    if (log1 == "System.Windows.Controls.ScrollViewer")
+    if (elementType == "System.Windows.Controls.ScrollViewer")
     {
         return;
     }
@@ -1716,16 +1716,16 @@ private void ShowLine()
 
 private void ListBoxLog_PreviewMouseLeftButtonUp(object sender, MouseButtonEventArgs e)
 {
-    String log1 = e.MouseDevice.DirectlyOver.GetType().ToString();
-    if (log1 == "System.Windows.Controls.GridViewColumnHeader")
+    String elementType = e.MouseDevice.DirectlyOver.GetType().ToString();
+    if (elementType == "System.Windows.Controls.GridViewColumnHeader")
     {
         return;
     }
-    if (log1 == "System.Windows.Controls.ScrollViewer")
+    if (elementType == "System.Windows.Controls.ScrollViewer")
     {
         return;
     }
-    if (log1 == "System.Windows.Controls.TextBlock")
+    if (elementType == "System.Windows.Controls.TextBlock")
     {
         return;
     }
@@ -1742,8 +1742,7 @@ private void RectanglePositionieren()
         ScrollViewer scroll = border.Child as ScrollViewer;
         if (scroll != null)
         {
-            double verticalOffset = scroll.HorizontalOffset;
-            int kkk = (int)verticalOffset;
+            int horizontalOffset = (int)scroll.HorizontalOffset;
             if (scroll.ComputedHorizontalScrollBarVisibility == System.Windows.Visibility.Visible)
             {
                 // With the horizontal scrollbar showing, the bottom margin is raised to 88 so the
@@ -1758,10 +1757,10 @@ private void RectanglePositionieren()
             // The shading over the number column shrinks as the list is scrolled sideways. For
             // example, width 71 at offset 30 leaves 41. It is hidden once the offset reaches the
             // width minus 1.
-            int kkk1 = gl_RectangleLogWidth - kkk;
-            if (kkk1 > 1)
+            int rectangleWidth = gl_RectangleLogWidth - horizontalOffset;
+            if (rectangleWidth > 1)
             {
-                RectangleLog.Width = kkk1;
+                RectangleLog.Width = rectangleWidth;
                 RectangleLog.Visibility = Visibility.Visible;
             }
             else
@@ -1774,28 +1773,27 @@ private void RectanglePositionieren()
 
 private void ListBoxLog_PreviewMouseLeftButtonDown(object sender, MouseButtonEventArgs e)
 {
-    String log1 = e.MouseDevice.DirectlyOver.GetType().ToString();
-    if (log1 == "System.Windows.Controls.GridViewColumnHeader")
+    String elementType = e.MouseDevice.DirectlyOver.GetType().ToString();
+    if (elementType == "System.Windows.Controls.GridViewColumnHeader")
     {
         return;
     }
-    if (log1 == "System.Windows.Controls.ScrollViewer")
+    if (elementType == "System.Windows.Controls.ScrollViewer")
     {
         return;
     }
-    if (log1 == "System.Windows.Controls.TextBlock")
+    if (elementType == "System.Windows.Controls.TextBlock")
     {
         return;
     }
     try
     {
         var p = e.GetPosition(ListBoxLog);
-        int height1 = (int)(this.Height);
-        String zaehler = p.Y.ToString();
-        int zaehler1 = (int)double.Parse(zaehler);
-        int zaehler2 = height1 - zaehler1;
+        int windowHeight = (int)(this.Height);
+        int mouseY = (int)p.Y;
+        int distanceToBottom = windowHeight - mouseY;
         // A click within 161 px of the bottom of the window hides the shading.
-        if (zaehler2 < 161) // ohne Puffer = 131
+        if (distanceToBottom < 161) // ohne Puffer = 131
         {
             RectangleLog.Visibility = Visibility.Hidden;
         }
@@ -1997,16 +1995,16 @@ private void SaveNow()
 {
     String path = gl_dlgFilename;
     int totallines = ListBoxLog.Items.Count;
-    int tellmebyte1 = 0;
+    int loopcounter = 0;
     try
     {
         FileStream filestream = new FileStream(path, FileMode.Create);
         StreamWriter streamwriter = new StreamWriter(filestream, System.Text.Encoding.Default);
-        for (; tellmebyte1 < totallines; tellmebyte1++)
+        for (; loopcounter < totallines; loopcounter++)
         {
             // The number prefix is removed, so the saved file holds the shown lines, filtered or
             // partial, as plain text.
-            streamwriter.WriteLine(ListBoxLog.Items[tellmebyte1].ToString().Substring(10));
+            streamwriter.WriteLine(ListBoxLog.Items[loopcounter].ToString().Substring(10));
         }
         streamwriter.Close();
         filestream.Close();
@@ -2122,16 +2120,16 @@ private void ConcatenateFilesNow()
         {
             foreach (String dlg_filename1 in gl_dlgFileNames)
             {
-                int pos4x = dlg_filename1.LastIndexOf("\\");
-                if (pos4x > 1)
+                int pos = dlg_filename1.LastIndexOf("\\");
+                if (pos > 1)
                 {
-                    dlg_label_file = dlg_filename1.Substring(pos4x + 1);
+                    dlg_label_file = dlg_filename1.Substring(pos + 1);
                     // Splitting at '\r' leaves the '\n' at the start of every line after the
                     // first, so it is trimmed here before the comparison.
                     String dlg_zeile2 = dlg_zeile1.Trim('\n');
                     if (dlg_label_file == dlg_zeile2)
                     {
-                        String dlg_field_letzteZeile = "";
+                        String dlg_file_content = "";
                         int anz_zeilen1 = ListBoxLog.Items.Count;
                         try
                         {
@@ -2143,10 +2141,10 @@ private void ConcatenateFilesNow()
                             StreamWriter streamwriter = new StreamWriter(filestream, System.Text.Encoding.Default);
                             System.Text.Encoding encoder1 = System.Text.Encoding.GetEncoding(encoder1_wert); // Single Byte
                             StreamReader streamreader = new StreamReader(filestream1, encoder1);
-                            dlg_field_letzteZeile = streamreader.ReadToEnd();
+                            dlg_file_content = streamreader.ReadToEnd();
                             streamreader.Close();
                             filestream1.Close();
-                            streamwriter.Write(dlg_field_letzteZeile);
+                            streamwriter.Write(dlg_file_content);
                             streamwriter.Close();
                             filestream.Close();
                         }
@@ -2221,10 +2219,10 @@ private void NewFromCurrentView()
 {
     int anz_zeilen1 = ListBoxLog.Items.Count;
     int loopcounter = 0;
-    String pthx = NewPath();
+    String newPath = NewPath();
     try
     {
-        FileStream filestream1 = new FileStream(pthx, FileMode.Create);
+        FileStream filestream1 = new FileStream(newPath, FileMode.Create);
         StreamWriter streamwriter1 = new StreamWriter(filestream1, System.Text.Encoding.Default);
         for (; loopcounter < anz_zeilen1; loopcounter++)
         {
@@ -2245,7 +2243,7 @@ private void NewFromCurrentView()
         myProcessStartInfo.UseShellExecute = false;
         myProcessStartInfo.FileName = "\"" + strPath + "\"";
         myProcessStartInfo.WindowStyle = ProcessWindowStyle.Hidden;
-        myProcessStartInfo.Arguments = "/m \"" + pthx + "\"";
+        myProcessStartInfo.Arguments = "/m \"" + newPath + "\"";
         Process.Start(myProcessStartInfo);
     }
     catch (Exception ex)
@@ -2258,7 +2256,7 @@ private void NewWithTrunkedLines()
 {
     int anz_zeilen1 = ListBoxLog.Items.Count;
     int loopcounter = 0;
-    String pthx = NewPath();
+    String newPath = NewPath();
     TrunkDlgBox TrunkDlg = new TrunkDlgBox();
     TrunkDlg.ComboBoxDelimiter.Items.Add("Enter");
     TrunkDlg.ComboBoxDelimiter.Items.Add(",");
@@ -2287,7 +2285,7 @@ private void NewWithTrunkedLines()
             FileStream filestream1 = null;
             try
             {
-                filestream1 = new FileStream(pthx, FileMode.Create);
+                filestream1 = new FileStream(newPath, FileMode.Create);
                 StreamWriter streamwriter1 = new StreamWriter(filestream1, System.Text.Encoding.Default);
                 if (TrunkDlg.RadioButtonShortenFromTo.IsChecked == true)
                 {
@@ -2356,13 +2354,13 @@ private void NewWithTrunkedLines()
                     if (TrunkDlg.ComboBoxFromToColumn.Text == "nach")
                     {
                         String text = "";
-                        int zaehler = int.Parse(TrunkDlg.TextBoxShortenFromToNumber.Text);
+                        int spalte = int.Parse(TrunkDlg.TextBoxShortenFromToNumber.Text);
                         for (; loopcounter < anz_zeilen1; loopcounter++)
                         {
                             text = ListBoxLog.Items[loopcounter].ToString().Substring(10);
-                            if (text.Length >= zaehler)
+                            if (text.Length >= spalte)
                             {
-                                streamwriter1.WriteLine(text.Substring(0, zaehler));
+                                streamwriter1.WriteLine(text.Substring(0, spalte));
                             }
                             else
                             {
@@ -2376,13 +2374,13 @@ private void NewWithTrunkedLines()
                         // "vor" drops the first N-1 characters, so the line starts at column N.
                         // For example, N = 3 turns "abcdef" into "cdef". Shorter lines become
                         // empty.
-                        int zaehler = int.Parse(TrunkDlg.TextBoxShortenFromToNumber.Text) - 1;
+                        int spalte = int.Parse(TrunkDlg.TextBoxShortenFromToNumber.Text) - 1;
                         for (; loopcounter < anz_zeilen1; loopcounter++)
                         {
                             text = ListBoxLog.Items[loopcounter].ToString().Substring(10);
-                            if (text.Length >= zaehler)
+                            if (text.Length >= spalte)
                             {
-                                streamwriter1.WriteLine(text.Substring(zaehler));
+                                streamwriter1.WriteLine(text.Substring(spalte));
                             }
                             else
                             {
@@ -2501,7 +2499,7 @@ private void NewWithTrunkedLines()
                 myProcessStartInfo.UseShellExecute = false;
                 myProcessStartInfo.FileName = "\"" + strPath + "\"";
                 myProcessStartInfo.WindowStyle = ProcessWindowStyle.Hidden;
-                myProcessStartInfo.Arguments = "/m \"" + pthx + "\"";
+                myProcessStartInfo.Arguments = "/m \"" + newPath + "\"";
                 Process.Start(myProcessStartInfo);
             }
             catch (Exception ex)
@@ -2516,7 +2514,7 @@ private void NewWithExtendedLines()
 {
     int anz_zeilen1 = ListBoxLog.Items.Count;
     int loopcounter = 0;
-    String pthx = NewPath();
+    String newPath = NewPath();
     ExtendDlgBox ExtendDlg = new ExtendDlgBox();
     ExtendDlg.ShowDialog();
     if (ExtendDlg.DialogResult != null)
@@ -2525,7 +2523,7 @@ private void NewWithExtendedLines()
         {
             try
             {
-                FileStream filestream1 = new FileStream(pthx, FileMode.Create);
+                FileStream filestream1 = new FileStream(newPath, FileMode.Create);
                 StreamWriter streamwriter1 = new StreamWriter(filestream1, System.Text.Encoding.Default);
                 String text = "";
                 String text5 = "";
@@ -2553,7 +2551,7 @@ private void NewWithExtendedLines()
                 myProcessStartInfo.UseShellExecute = false;
                 myProcessStartInfo.FileName = "\"" + strPath + "\"";
                 myProcessStartInfo.WindowStyle = ProcessWindowStyle.Hidden;
-                myProcessStartInfo.Arguments = "/m \"" + pthx + "\"";
+                myProcessStartInfo.Arguments = "/m \"" + newPath + "\"";
                 Process.Start(myProcessStartInfo);
             }
             catch (Exception ex)
@@ -2568,7 +2566,7 @@ private void NewWithLessLines()
 {
     int anz_zeilen1 = ListBoxLog.Items.Count;
     int loopcounter = 0;
-    String pthx = NewPath();
+    String newPath = NewPath();
     ReduceLinesDlgBox ReduceLinesDlg = new ReduceLinesDlgBox();
     ReduceLinesDlg.ComboBoxInclude.Items.Add("vorkommt");
     ReduceLinesDlg.ComboBoxInclude.Items.Add("nicht vorkommt");
@@ -2588,7 +2586,7 @@ private void NewWithLessLines()
             FileStream filestream1 = null;
             try
             {
-                filestream1 = new FileStream(pthx, FileMode.Create);
+                filestream1 = new FileStream(newPath, FileMode.Create);
                 StreamWriter streamwriter1 = new StreamWriter(filestream1, System.Text.Encoding.Default);
 
                 // Nur Zeilen
@@ -2689,11 +2687,10 @@ private void NewWithLessLines()
                 // Letzte/Erste x
                 if (ReduceLinesDlg.RadioButtonLast.IsChecked == true)
                 {
-                    int letzte_x = 0;
+                    int anzahl_x = 0;
                     // A non-numeric entry throws here. The catch below reports it and closes the
                     // file, which stays empty.
-                    letzte_x = int.Parse(ReduceLinesDlg.TextBoxLast.Text);
-                    int erste_x = letzte_x;
+                    anzahl_x = int.Parse(ReduceLinesDlg.TextBoxLast.Text);
                     if (ReduceLinesDlg.ComboBoxLast1.Text == "ersten")
                     {
                         if (ReduceLinesDlg.ComboBoxLast2.Text == "behalten")
@@ -2701,7 +2698,7 @@ private void NewWithLessLines()
                             for (; loopcounter < anz_zeilen1; loopcounter++)
                             {
                                 text = ListBoxLog.Items[loopcounter].ToString().Substring(10);
-                                if (loopcounter < letzte_x)
+                                if (loopcounter < anzahl_x)
                                 {
                                     streamwriter1.WriteLine(text);
                                 }
@@ -2718,7 +2715,7 @@ private void NewWithLessLines()
                                 // For example, with 10 lines and x = 3, "letzten behalten" keeps
                                 // indexes 7, 8 and 9, and "letzten entfernen" keeps indexes 0 to
                                 // 6.
-                                if ((anz_zeilen1 - loopcounter) <= letzte_x)
+                                if ((anz_zeilen1 - loopcounter) <= anzahl_x)
                                 {
                                     streamwriter1.WriteLine(text);
                                 }
@@ -2732,7 +2729,7 @@ private void NewWithLessLines()
                             for (; loopcounter < anz_zeilen1; loopcounter++)
                             {
                                 text = ListBoxLog.Items[loopcounter].ToString().Substring(10);
-                                if (loopcounter >= erste_x)
+                                if (loopcounter >= anzahl_x)
                                 {
                                     streamwriter1.WriteLine(text);
                                 }
@@ -2746,7 +2743,7 @@ private void NewWithLessLines()
                             for (; loopcounter < anz_zeilen1; loopcounter++)
                             {
                                 text = ListBoxLog.Items[loopcounter].ToString().Substring(10);
-                                if (loopcounter < (anz_zeilen1 - erste_x))
+                                if (loopcounter < (anz_zeilen1 - anzahl_x))
                                 {
                                     streamwriter1.WriteLine(text);
                                 }
@@ -2869,7 +2866,7 @@ private void NewWithLessLines()
                 myProcessStartInfo.UseShellExecute = false;
                 myProcessStartInfo.FileName = "\"" + strPath + "\"";
                 myProcessStartInfo.WindowStyle = ProcessWindowStyle.Hidden;
-                myProcessStartInfo.Arguments = "/m \"" + pthx + "\"";
+                myProcessStartInfo.Arguments = "/m \"" + newPath + "\"";
                 Process.Start(myProcessStartInfo);
             }
             catch (Exception ex)
@@ -2884,7 +2881,7 @@ private void NewWithReplacements()
 {
     int anz_zeilen1 = ListBoxLog.Items.Count;
     int loopcounter = 0;
-    String pthx = NewPath();
+    String newPath = NewPath();
     ReplaceDlgBox ReplaceDlg = new ReplaceDlgBox();
     ReplaceDlg.ShowDialog();
     if (ReplaceDlg.DialogResult != null)
@@ -2893,7 +2890,7 @@ private void NewWithReplacements()
         {
             try
             {
-                FileStream filestream1 = new FileStream(pthx, FileMode.Create);
+                FileStream filestream1 = new FileStream(newPath, FileMode.Create);
                 StreamWriter streamwriter1 = new StreamWriter(filestream1, System.Text.Encoding.Default);
                 String text = "";
                 String text1 = "";
@@ -2944,7 +2941,7 @@ private void NewWithReplacements()
                 myProcessStartInfo.UseShellExecute = false;
                 myProcessStartInfo.FileName = "\"" + strPath + "\"";
                 myProcessStartInfo.WindowStyle = ProcessWindowStyle.Hidden;
-                myProcessStartInfo.Arguments = "/m \"" + pthx + "\"";
+                myProcessStartInfo.Arguments = "/m \"" + newPath + "\"";
                 Process.Start(myProcessStartInfo);
             }
             catch (Exception ex)
