@@ -349,11 +349,6 @@ public void TextAnzeigen()
     {
         LabelTitel.Content = args[3];
     }
-    int pos = datei.LastIndexOf("\\");
-    if (pos > -1)
-    {
-        String label_datei = datei.Substring(pos + 1);
-    }
     // Changing to another file turns the filter off. Unchecking then clears the list and forces a
     // reload.
     if ((datei_alt != "") && (datei != datei_alt))
@@ -502,11 +497,11 @@ public void TextAnzeigen()
                 {
                     if (gl_ReadOnlyPartOfFile == false)
                     {
-                        ListBoxLog.Items.Add(lognummer.ToString() + " " + textline);
+                        ListBoxLog.Items.Add(lognummer + " " + textline);
                     }
                     else if (zaehler >= gl_ReadOnlyPartBegin)
                     {
-                        ListBoxLog.Items.Add(lognummer.ToString() + " " + textline);
+                        ListBoxLog.Items.Add(lognummer + " " + textline);
                     }
                 }
                 else
@@ -564,7 +559,6 @@ public void TextAnzeigen()
         }
         if (letzte_zeile_alt != letzteZeile)
         {
-            FlowDocument mcFlowDoc = new FlowDocument();
             RichTextBoxLetzteZeile.Document.Blocks.Clear();
             TextRange rangeOfText1 = new TextRange(RichTextBoxLetzteZeile.Document.ContentEnd, RichTextBoxLetzteZeile.Document.ContentEnd);
             rangeOfText1.Text = letzteZeile;
@@ -1137,22 +1131,19 @@ private void Set_RefreshInterval(int wert)
 
 private void SliderRefresh_ValueChanged(object sender, RoutedPropertyChangedEventArgs<double> e)
 {
-    int value = get_slider_value();
-    Set_RefreshInterval(value);
+    Set_RefreshInterval(get_slider_value());
 }
 
 private int get_slider_value()
 {
-    Double value1 = SliderRefresh.Value;
-    int wert = Convert.ToInt32(value1);
-    return wert;
+    return Convert.ToInt32(SliderRefresh.Value);
 }
 
 private void LabelRefresh_MouseUp(object sender, MouseButtonEventArgs e)
 {
-    int wert = get_slider_value();
+    int wert;
     // A click on the label switches between "nie" and the fastest interval, 1 s.
-    if (LabelRefresh.Content == "nie")
+    if ((String)LabelRefresh.Content == "nie")
     {
         wert = 0;
     }
@@ -1219,19 +1210,8 @@ private void Kontextmenue_Erstellen()
 private void ListBoxLogContextMenuItem_Click(object sender, RoutedEventArgs e)
 {
     MenuItem SourceItem = e.Source as MenuItem;
-    String datein = datei;
-    int pos = datein.LastIndexOf("\\");
-    if (pos > -1)
-    {
-        datein = datein.Substring(pos + 1);
-    }
-    DateTime hh1x = DateTime.Now;
-    String dat = hh1x.ToShortDateString();
-    String tim = hh1x.ToLongTimeString();
-    tim = tim.Replace(":", "");
     if (SourceItem.Name == "GeheZuCALDERIA")
     {
-        int pos2 = ListBoxLog.SelectedIndex;
         int Zeilennummer = 0;
         try
         {
@@ -1310,7 +1290,6 @@ private void MarkierungInZwischenablage()
 {
     // Lines are always copied in list order, not in the order in which they were clicked. Each
     // line loses its 10-character number prefix and ends with CR LF.
-    String zwischenablage = "";
     System.Text.StringBuilder sb = new System.Text.StringBuilder();
     // When everything is selected, the lines are taken directly without any matching.
     if (ListBoxLog.Items.Count == ListBoxLog.SelectedItems.Count)
@@ -1327,9 +1306,8 @@ private void MarkierungInZwischenablage()
     {
         // Otherwise the selected items are matched back through their number prefix. Every list
         // entry whose prefix equals a selected one is copied.
-        String[] zahl = new String[100000];
         // One slot for each selected item, plus one spare.
-        Array.Resize(ref zahl, ListBoxLog.SelectedItems.Count + 1);
+        String[] zahl = new String[ListBoxLog.SelectedItems.Count + 1];
         int zaehler = 0;
         for (int i = 0; i < ListBoxLog.SelectedItems.Count; i++)
         {
@@ -1350,8 +1328,7 @@ private void MarkierungInZwischenablage()
             }
         }
     }
-    zwischenablage = sb.ToString();
-    put_in_clipboard(zwischenablage);
+    put_in_clipboard(sb.ToString());
     HideLabelClipboardPleaseWait();
 }
 
@@ -1371,13 +1348,13 @@ private void TextBoxFilter_PreviewMouseLeftButtonDown(object sender, MouseButton
 
 private void logg(String logtext)
 {
-    DateTime hh1 = DateTime.Now;
-    String dat_2 = hh1.ToShortDateString();
-    String tim_2 = hh1.ToLongTimeString();
+    DateTime now = DateTime.Now;
+    String dat = now.ToShortDateString();
+    String tim = now.ToLongTimeString();
     try
     {
         System.IO.StreamWriter mystreamwriter = new System.IO.StreamWriter(temppath + "\\DisplayTool\\DisplayTool.log", true, System.Text.Encoding.Default);
-        mystreamwriter.WriteLine(dat_2 + " " + tim_2 + "   " + logtext);
+        mystreamwriter.WriteLine(dat + " " + tim + "   " + logtext);
         mystreamwriter.Close();
     }
     catch (Exception ex)
@@ -1618,18 +1595,10 @@ private void ButtonHighlight_Click(object sender, RoutedEventArgs e)
 
 private void NewFromClipboard()
 {
-    int pos2 = datei.LastIndexOf("\\");
-    if (pos2 > -1)
-    {
-        String label_datei = datei.Substring(pos2 + 1);
-    }
-    DateTime hh1 = DateTime.Now;
-    String dat = hh1.ToShortDateString();
-    String tim = hh1.ToLongTimeString();
+    String tim = DateTime.Now.ToLongTimeString();
     // The time without colons names the file. For example, 14:05:09 gives "Clipboard140509.txt".
     // FileMode.Create overwrites a file created in the same second.
     tim = tim.Replace(":", "");
-    int totallines = ListBoxLog.Items.Count;
     try
     {
         FileStream filestream = new FileStream(DisplayToolTempPath + "\\Clipboard" + tim + ".txt", FileMode.Create);
@@ -1889,17 +1858,9 @@ private void OpenWithEditor()
 
 private void AddClipboardToFile()
 {
-    int pos2 = datei.LastIndexOf("\\");
-    if (pos2 > -1)
-    {
-        String label_datei = datei.Substring(pos2 + 1);
-    }
-    DateTime hh1 = DateTime.Now;
-    String dat = hh1.ToShortDateString();
-    String tim = hh1.ToLongTimeString();
+    String tim = DateTime.Now.ToLongTimeString();
     tim = tim.Replace(":", "");
     String text2 = "";
-    int totallines = ListBoxLog.Items.Count;
     try
     {
         // The current file is opened first, so that a missing one leaves no output stream open.
@@ -2105,9 +2066,7 @@ private void OpenLargeFile()
 
 private void ConcatenateFilesNow()
 {
-    DateTime hh1z = DateTime.Now;
-    String datz = hh1z.ToShortDateString();
-    String timz = hh1z.ToLongTimeString();
+    String timz = DateTime.Now.ToLongTimeString();
     timz = timz.Replace(":", "");
     // The order comes from the editable text box, one file name per line. Each line is matched by
     // exact file name to the paths chosen in the dialog, and every match is appended to one
@@ -2130,7 +2089,6 @@ private void ConcatenateFilesNow()
                     if (dlg_label_file == dlg_zeile2)
                     {
                         String dlg_file_content = "";
-                        int anz_zeilen1 = ListBoxLog.Items.Count;
                         try
                         {
                             // The source is opened first, so that a file that cannot be opened
@@ -2787,7 +2745,6 @@ private void NewWithLessLines()
                 {
                     int wr = 0;
                     int wr2 = 0;
-                    int wr3 = 0;
                     String wr_text = "";
                     for (; loopcounter < anz_zeilen1; loopcounter++)
                     {
@@ -2804,7 +2761,6 @@ private void NewWithLessLines()
                             break;
                         }
                         wr2 = 0;
-                        wr3 = 0;
                         // Each pass keeps entry i and copies after it every later entry that
                         // differs from it and is not empty. This removes all later copies of that
                         // line and all empty lines after position i. The first line always stays,
@@ -2820,7 +2776,6 @@ private void NewWithLessLines()
                                 {
                                     helparray2[wr2] = helparray1[i2];
                                     wr2++;
-                                    wr3++;
                                 }
                             }
                         }

@@ -65,7 +65,7 @@ namespace Display
             try
             {
                 // ReadWrite sharing allows counting a file another process has open for writing.
-                fs = new FileStream(@ls_filename, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
+                fs = new FileStream(ls_filename, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
                 Encoding encoding = Encoding.GetEncoding(850);
                 StreamReader sr = new StreamReader(fs, encoding);
             
@@ -102,14 +102,14 @@ namespace Display
             TextBoxLines.Text = li_lines.ToString();
             // Truncates: 2,345,678 lines shows "ca. 2345 Tausend", overwritten by "ca. 2
             // Millionen"; under 1000 the label stays empty.
-            float lf_lines = (float)li_lines;
-            lf_lines /= (float)1000;
+            float lf_lines = li_lines;
+            lf_lines /= 1000;
             int li_lines1000 = (int)lf_lines;
             if (lf_lines >= 1)
             {
                 LabelWord.Content = "ca. " + li_lines1000.ToString() + " Tausend Zeilen";
             }
-            lf_lines /= (float)1000;
+            lf_lines /= 1000;
             li_lines1000 = (int)lf_lines;
             if (lf_lines >= 1)
             {
