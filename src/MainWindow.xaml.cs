@@ -378,7 +378,7 @@ public void TextAnzeigen()
     {
         logg("Logpunkt2");
     }
-    // After a miss the next check waits only 1000 ms (line 437). After a hit it waits 3000 ms
+    // After a miss the next check waits only 1000 ms (set below). After a hit it waits 3000 ms
     // again. This keeps the UI from stalling for a full 3 s each time a missing file is checked
     // again.
     FileExists_timeout = 3000;
@@ -1434,7 +1434,7 @@ private void TitelAusschalten()
 
 private void ComboBoxOptionen_SelectionChanged(object sender, SelectionChangedEventArgs e)
 {
-    // This event also fires when line 1414 sets the selection back to "Optionen" in code. It also
+    // This event also fires when the code below sets the selection back to "Optionen". It also
     // fires during setup. Acting only when keyboard focus is on a ComboBoxItem limits the handling
     // to a real user pick, and stops the reset from being processed as a choice.
     var focusedElement = System.Windows.Input.Keyboard.FocusedElement;
@@ -2010,9 +2010,9 @@ private void HideLabelClipboardPleaseWait()
 private String NewPath()
 {
     String label_datei = "";
-    String label_datei1 = "";
-    String label_datei2 = "";
-    String label_datei3 = "";
+    String neuer_name = "";
+    String name_ohne_endung = "";
+    String endung = "";
     try {
         String help_datei = ComboBoxDateien.Text;
         int pos = help_datei.LastIndexOf("\\");
@@ -2020,16 +2020,16 @@ private String NewPath()
             label_datei = help_datei.Substring(pos + 1);
             pos = label_datei.LastIndexOf(".");
             if (pos > 0) {
-                label_datei2 = label_datei.Substring(0, pos);
-                label_datei3 = label_datei.Substring(pos);
-                label_datei1 = label_datei2 + " - Neu" + label_datei3;
+                name_ohne_endung = label_datei.Substring(0, pos);
+                endung = label_datei.Substring(pos);
+                neuer_name = name_ohne_endung + " - Neu" + endung;
             } else {
-                label_datei1 = label_datei + " - Neu";
+                neuer_name = label_datei + " - Neu";
             }
         }
     } catch (Exception ex) {
     }
-    return DisplayToolTempPath + "\\" + label_datei1;
+    return DisplayToolTempPath + "\\" + neuer_name;
 }
 
 private void OpenLargeFile()

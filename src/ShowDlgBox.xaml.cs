@@ -37,23 +37,23 @@ namespace Display
         {
             // CaretIndex is zero-based; adding one reports columns from 1, so a caret at index 9
             // shows 10.
-            int tempIndex= TextBoxShow.CaretIndex + 1;
-            TextBoxColumn.Text = tempIndex.ToString();
+            int column = TextBoxShow.CaretIndex + 1;
+            TextBoxColumn.Text = column.ToString();
         }
 
         private void TextBoxShow_KeyUp(object sender, KeyEventArgs e)
         {
-            int tempIndex = TextBoxShow.CaretIndex + 1;
-            TextBoxColumn.Text = tempIndex.ToString();
+            int column = TextBoxShow.CaretIndex + 1;
+            TextBoxColumn.Text = column.ToString();
         }
 
         private void dispatcherTimer_Tick(object sender, EventArgs e)
         {
-            int tempIndex = TextBoxShow.CaretIndex + 1;
+            int column = TextBoxShow.CaretIndex + 1;
             // When the whole text is selected, the column shown is left unchanged.
             if (TextBoxShow.SelectionLength < TextBoxShow.Text.Length)
             {
-                TextBoxColumn.Text = tempIndex.ToString();
+                TextBoxColumn.Text = column.ToString();
             }
 
             TextBoxSelected.Text = TextBoxShow.SelectionLength.ToString();
